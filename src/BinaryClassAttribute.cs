@@ -1,0 +1,11 @@
+using System;
+
+namespace PELDEBEX.Library.CommonLibrary
+{
+    /// <summary>
+    /// BinarySerializable Attribute
+    /// </summary>
+    public class BinaryClassAttribute : Attribute
+    {
+    }
+}

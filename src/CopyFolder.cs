@@ -1,0 +1,23 @@
+namespace PELDEBEX.Library.CommonLibrary
+{
+    public class CopyFolder
+    {
+        /// <summary>
+        /// Location of the file or directory that will be copied.
+        /// </summary>
+        public string Source
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// Location of the destination of the file or directory being copied.
+        /// </summary>
+        public string Target
+        {
+            get;
+            private set;
+        }
+    }
+}

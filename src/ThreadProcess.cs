@@ -1,0 +1,97 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Security.Permissions;
+
+namespace PELDEBEX.Library.CommonLibrary
+{
+ public static class ThreadProcess
+ {
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public static System.Diagnostics.Process launchShell(string path)
+  {
+   System.Diagnostics.Process process = null;
+
+   System.Diagnostics.Process Shell = new System.Diagnostics.Process();
+
+   System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo(path);
+   psi.UseShellExecute = true;
+   Shell.StartInfo = psi;
+   if (Shell.Start()) {
+    process = Shell;
+   }
+   return process;
+
+  }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public static void killProcess(System.Diagnostics.Process[] processes)
+  {
+   System.Diagnostics.Process process;
+
+   foreach (System.Diagnostics.Process tempLoopVar_process in processes) {
+    process = tempLoopVar_process;
+    try {
+     if (!process.HasExited) {
+      if (process.MainWindowHandle == IntPtr.Zero) {
+       process.Kill();
+       if (!process.WaitForExit(10000)) {
+        throw new ApplicationException("");
+       }
+      } else {
+       process.CloseMainWindow();
+       if (!process.WaitForExit(30000)) {
+        process.Kill();
+        if (!process.WaitForExit(10000)) {
+         throw new ApplicationException("");
+        }
+       }
+      }
+     }
+    } finally {
+     process.Close();
+     process.Dispose();
+    }
+   }
+
+  }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public static void RunProcess(string path, string filename, string parameter)
+  {
+   RunProcess(path, filename, parameter, 0);
+  }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public static void RunProcess(string path, string filename, string parameter, int milliseconds)
+  {
+   System.Diagnostics.Process shell = null;
+   System.Diagnostics.Process process = null;
+
+   process = new System.Diagnostics.Process();
+   process.StartInfo.FileName = filename;
+   process.StartInfo.WorkingDirectory = path;
+   process.StartInfo.UseShellExecute = false;
+   process.StartInfo.RedirectStandardOutput = true;
+   process.StartInfo.RedirectStandardError = true;
+   process.StartInfo.CreateNoWindow = true;
+   shell = process;
+   if (!string.IsNullOrEmpty(parameter)) {
+    process.StartInfo.Arguments = parameter;
+   }
+   shell.Start();
+   if (milliseconds <= 0) {
+    shell.WaitForExit();
+   } else {
+    shell.WaitForExit(milliseconds);
+   }
+
+  }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public static void StopApplication()
+  {
+   System.Diagnostics.Process.GetCurrentProcess().Kill();
+  }
+ }
+}

@@ -1,0 +1,19 @@
+using System.Threading;
+using System.Runtime.CompilerServices;
+
+namespace PELDEBEX.Library.CommonLibrary
+{
+ public class ThreadProxy : IThread
+ {
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public ThreadProxy()
+  {
+  }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public void Sleep(int millisecondsTimeout)
+  {
+   System.Threading.Thread.Sleep(millisecondsTimeout);
+  }
+ }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Threading;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Net.Mail;
+using System.Runtime.CompilerServices;
+
+namespace PELDEBEX.Library.CommonLibrary
+{
+ /// <summary>
+ /// This is a class that handles how long the program should wait for a lock before timing out.
+ /// This really should never be used to control software execution (waiting on a file
+ /// to process) it is meant to mostly be used for debugging to determine where
+ /// there are issues in the code.
+ /// </summary>
+ public struct TimedLock : IDisposable
+ {
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  private TimedLock(object o)
+  {
+   _target = o;
+  }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public void Dispose()
+  {
+   System.Threading.Monitor.Exit(_target);
+  }
+
+  /// <summary>
+  /// Takes the lock on the given object, waiting at most 10 seconds before timing out.
+  /// </summary>
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public static TimedLock Lock(object o)
+  {
+   return Lock(o, System.TimeSpan.FromSeconds(10.0));
+  }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public static TimedLock Lock(object o, System.TimeSpan timeout)
+  {
+   TimedLock tl = default(TimedLock);
+   bool lockTaken = false;
+
+   lockTaken = System.Threading.Monitor.TryEnter(o, timeout);
+
+   tl = new TimedLock(o);
+
+   if (!(lockTaken)) {
+    throw new LockTimeoutException("");
+   }
+
+   return tl;
+  }
+
+  readonly object _target;
+ }
+}
