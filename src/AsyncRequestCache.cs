@@ -40,6 +40,13 @@ namespace PELDEBEX.Library.CommonLibrary
 
         #region AsyncRequestCache
         /// <summary>
+        /// AsyncRequestCache Constructor, on the system clock, Guids and threads.
+        /// </summary>
+        public AsyncRequestCache() : this(new DateTimeProxy(), new GuidProxy(), new ThreadProxy())
+        {
+        }
+
+        /// <summary>
         /// AsyncRequestCache Constructor
         /// </summary>
         /// <param name="dateTime">Accessor for DateTime.UtcNow.</param>

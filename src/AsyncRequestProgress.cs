@@ -6,7 +6,7 @@ namespace PELDEBEX.Library.CommonLibrary
     /// Async Request Progress
     /// </summary>
     [Serializable]
-    public class AsyncRequestProgress
+    public partial class AsyncRequestProgress
     {
         /// <summary>
         /// Init

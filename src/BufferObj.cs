@@ -33,6 +33,18 @@ namespace PELDEBEX.Library.CommonLibrary
             // Returns the value before the increment, so ids start at 0.
             return bufferObjId;
         }
+
+        /// <summary>
+        /// Creates a buffer of the given size with a new instance id.
+        /// </summary>
+        /// <param name="bufferSize">size of the buffer in bytes</param>
+        public BufferObj(int bufferSize)
+        {
+            this.Id = GetBufferObjId();
+            this.Buffer = new byte[bufferSize];
+            this.CreationTime = DateTime.UtcNow;
+            this.LastAccessedTime = this.CreationTime;
+        }
         public int Id { get; private set; }
         public string ExternalId { get; private set; }
         public byte[] Buffer { get; private set; }

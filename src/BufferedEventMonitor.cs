@@ -31,6 +31,17 @@ namespace PELDEBEX.Library.CommonLibrary
         /// <param name="threadName">Name of the thread.</param>
         /// <param name="bufferedEventTarget">Buffered event target.</param>
         /// <param name="eventSources">Event sources.</param>
+        public BufferedEventMonitor(string threadName, IBufferedEventTarget bufferedEventTarget, IList<IBufferedEventSource> eventSources)
+            : this(threadName, bufferedEventTarget, eventSources, new ThreadProxy())
+        {
+        }
+
+        /// <summary>
+        /// Initialize a new instance of the <see cref="BufferedEventMonitor"/> class. 
+        /// </summary>
+        /// <param name="threadName">Name of the thread.</param>
+        /// <param name="bufferedEventTarget">Buffered event target.</param>
+        /// <param name="eventSources">Event sources.</param>
         /// <param name="thread">IThread implementation to be used.</param>
         internal BufferedEventMonitor(string threadName, IBufferedEventTarget bufferedEventTarget, IList<IBufferedEventSource> eventSources, IThread thread)
         {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using File2;
 
 namespace PELDEBEX.Library.CommonLibrary
 {

@@ -2,6 +2,12 @@ namespace PELDEBEX.Library.CommonLibrary
 {
     public class CopyFolder
     {
+        public CopyFolder(string source, string target)
+        {
+            this.Source = source;
+            this.Target = target;
+        }
+
         /// <summary>
         /// Location of the file or directory that will be copied.
         /// </summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
+using File2;
 
 namespace PELDEBEX.Library.CommonLibrary
 {
@@ -21,6 +22,32 @@ namespace PELDEBEX.Library.CommonLibrary
         private readonly byte[] dataBuffer;
         private Stream indexStream;
         private int writeCount;
+
+        /// <summary>
+        /// Largest object, in bytes, that Deserialize reads.
+        /// </summary>
+        private const int MaxObjectSize = 1024 * 1024;
+
+        public CustomBinaryFormatter()
+        {
+            writeBuffer = new MemoryStream();
+            indexBuffer = new MemoryStream(4000);
+            readBuffer = new MemoryStream();
+            writer = new CustomBinaryWriter(writeBuffer);
+            reader = new CustomBinaryReader(readBuffer);
+            typeIds = new Dictionary<Type, int>();
+            types = new Dictionary<int, Type>();
+            intBuffer = new byte[4];
+            dataBuffer = new byte[MaxObjectSize];
+        }
+
+        /// <summary>
+        /// Also keeps the offset of each serialized object in indexStream, for MoveTo.
+        /// </summary>
+        public CustomBinaryFormatter(Stream indexStream) : this()
+        {
+            this.indexStream = indexStream;
+        }
 
         public void Close()
         {
@@ -51,7 +78,7 @@ namespace PELDEBEX.Library.CommonLibrary
                 {
                     long index = indexStream.Position;
 
-                    indexStream.Position = 4 + Index * 4;
+                    indexStream.Position = Index * 4;
 
                     if (indexStream.Read(intBuffer, 0, 4) == 4)
                     {

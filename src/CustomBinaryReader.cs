@@ -71,7 +71,7 @@ namespace PELDEBEX.Library.CommonLibrary
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public Guid ReadGuid()
         {
-            return Guid.Parse(base.ReadString());
+            return Guid.Parse(ReadString());
         }
 
         //IList and IDictionary

@@ -293,11 +293,11 @@ namespace PELDEBEX.Library.CommonLibrary
                             break;
                         case 16:
                             Write(TYPE_BYTEARRAY);
-                            Write((byte[])obj);
+                            ((BinaryWriter)this).Write((byte[])obj);
                             break;
                         case 17:
                             Write(TYPE_CHARARRAY);
-                            Write((char[])obj);
+                            ((BinaryWriter)this).Write((char[])obj);
                             break;
                         default:
                             Write(TYPE_OBJECT);

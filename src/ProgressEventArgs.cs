@@ -10,6 +10,17 @@ namespace PELDEBEX.Library.CommonLibrary
     public class ProgressEventArgs : EventArgs, IEquatable<ProgressEventArgs>
     {
         /// <summary>
+        /// Constructor to pass the percent complete and the message
+        /// </summary>
+        /// <param name="percentDone"></param>
+        /// <param name="message"></param>
+        public ProgressEventArgs(int percentDone, string message)
+        {
+            this.PercentDone = percentDone;
+            this.Message = message;
+        }
+
+        /// <summary>
         /// Gets the percent complete
         /// </summary>
         public int PercentDone { get; private set; }

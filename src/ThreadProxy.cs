@@ -15,5 +15,17 @@ namespace PELDEBEX.Library.CommonLibrary
   {
    System.Threading.Thread.Sleep(millisecondsTimeout);
   }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public void Sleep(System.TimeSpan timeout)
+  {
+   System.Threading.Thread.Sleep(timeout);
+  }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public void ResetAbort()
+  {
+   System.Threading.Thread.ResetAbort();
+  }
  }
 }

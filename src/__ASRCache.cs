@@ -15,18 +15,13 @@ namespace PELDEBEX.Library.CommonLibrary
     /// <summary>
     /// Status of a background request plus an optional payload such as a result or an error.
     /// </summary>
-    public class AsyncRequestProgress
+    public partial class AsyncRequestProgress
     {
         public AsyncRequestStatus m_Status;
         /// <summary>
         /// Stays null when the default constructor is used.
         /// </summary>
         public object m_Info;
-
-        public AsyncRequestProgress()
-        {
-            m_Status = AsyncRequestStatus.InProgress;
-        }
 
         public AsyncRequestProgress(AsyncRequestStatus aStatus, object aInfo)
         {
