@@ -160,6 +160,14 @@ namespace PELDEBEX.Library.CommonLibrary
                 // Count for loop storages.
                 writeCount++;
 
+                // Write current offset to index of offsets.
+                IntToBytes offset = new IntToBytes((int)serializationStream.Position);
+
+                indexBuffer.WriteByte(offset.b0);
+                indexBuffer.WriteByte(offset.b1);
+                indexBuffer.WriteByte(offset.b2);
+                indexBuffer.WriteByte(offset.b3);
+
                 // Each 1000 steps write this to file.
                 if (writeCount % 1000 == 0)
                 {
@@ -169,14 +177,6 @@ namespace PELDEBEX.Library.CommonLibrary
 
                     indexBuffer = new MemoryStream(4000);
                 }
-
-                // Write current offset to index of offsets.
-                IntToBytes offset = new IntToBytes((int)serializationStream.Position);
-
-                indexBuffer.WriteByte(offset.b0);
-                indexBuffer.WriteByte(offset.b1);
-                indexBuffer.WriteByte(offset.b2);
-                indexBuffer.WriteByte(offset.b3);
             }
 
             // Writes length of the object buffer.

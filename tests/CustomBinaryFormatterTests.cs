@@ -107,5 +107,20 @@ namespace PELDEBEX.Library.CommonLibrary.Tests
                 Assert.Equal(i, ((Record)formatter.Deserialize(stream)).Values[0]);
             }
         }
+
+        [Fact]
+        public void MoveTo_ReachesTheLastObjectWhenTheCountIsAMultipleOf1000()
+        {
+            var index = new MemoryStream();
+            var formatter = new CustomBinaryFormatter(index);
+            formatter.Register<Record>(1);
+            var stream = new MemoryStream();
+            for (int i = 0; i < 1000; i++)
+                formatter.Serialize(stream, Numbered(i));
+            formatter.Close();
+
+            formatter.MoveTo(stream, 999);
+            Assert.Equal(999, ((Record)formatter.Deserialize(stream)).Values[0]);
+        }
     }
 }
