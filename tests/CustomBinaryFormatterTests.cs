@@ -90,37 +90,25 @@ namespace PELDEBEX.Library.CommonLibrary.Tests
             Assert.Throws<SerializationException>(() => reading.Deserialize(stream));
         }
 
-        [Fact]
-        public void MoveTo_LandsOnTheObjectOfThatIndex()
+        // 1000 objects end on the every-1000 flush of the index buffer; Close must not lose the last offset.
+        [Theory]
+        [InlineData(5)]
+        [InlineData(1000)]
+        public void MoveTo_LandsOnTheObjectOfThatIndex(int count)
         {
             var index = new MemoryStream();
             var formatter = new CustomBinaryFormatter(index);
             formatter.Register<Record>(1);
             var stream = new MemoryStream();
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < count; i++)
                 formatter.Serialize(stream, Numbered(i));
             formatter.Close();
 
-            foreach (int i in new[] { 0, 4, 2 })
+            foreach (int i in new[] { 0, count - 1, count / 2 })
             {
                 formatter.MoveTo(stream, i);
                 Assert.Equal(i, ((Record)formatter.Deserialize(stream)).Values[0]);
             }
-        }
-
-        [Fact]
-        public void MoveTo_ReachesTheLastObjectWhenTheCountIsAMultipleOf1000()
-        {
-            var index = new MemoryStream();
-            var formatter = new CustomBinaryFormatter(index);
-            formatter.Register<Record>(1);
-            var stream = new MemoryStream();
-            for (int i = 0; i < 1000; i++)
-                formatter.Serialize(stream, Numbered(i));
-            formatter.Close();
-
-            formatter.MoveTo(stream, 999);
-            Assert.Equal(999, ((Record)formatter.Deserialize(stream)).Values[0]);
         }
     }
 }
