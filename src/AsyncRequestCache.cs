@@ -159,17 +159,17 @@ namespace PELDEBEX.Library.CommonLibrary
                 using (TimedLock.Lock(Gatekeeper))
                 {
                     found = AsyncRequests.TryGetValue(requestId, out asyncRequest);
-                }
-                if (found)
-                {
-                    // Current and Total are kept so a poller still sees how far the call got. A
-                    // new AsyncRequest is built, which also refreshes its activity time and
-                    // restarts the one-hour clock in Clean.
-                    var progress = new AsyncRequestProgress(AsyncRequestStatus.Cancelling, asyncRequest.Progress.Current, asyncRequest.Progress.Total, "Task was canceled.");
-                    var ar      = new AsyncRequest(progress, dateTime);
-                    // The continuation may already have stored Done or Cancelled by now. In that
-                    // case this line replaces that final entry with Cancelling.
-                    Add(requestId, ar);
+                    // The check and the store share this lock, so a Done, Cancelled or Error entry
+                    // that the continuation has already stored keeps its status and result.
+                    if (found && (asyncRequest.Progress.Status == AsyncRequestStatus.InProgress || asyncRequest.Progress.Status == AsyncRequestStatus.Cancelling))
+                    {
+                        // Current and Total are kept so a poller still sees how far the call got. A
+                        // new AsyncRequest is built, which also refreshes its activity time and
+                        // restarts the one-hour clock in Clean.
+                        var progress = new AsyncRequestProgress(AsyncRequestStatus.Cancelling, asyncRequest.Progress.Current, asyncRequest.Progress.Total, "Task was canceled.");
+                        var ar      = new AsyncRequest(progress, dateTime);
+                        Add(requestId, ar);
+                    }
                 }
             }
         }
@@ -453,9 +453,9 @@ namespace PELDEBEX.Library.CommonLibrary
             var ct                      = cancellationTokenSource.Token;
             var requestId               = guid.NewGuid();
 
-            // Progress<T> sends each report to the synchronization context captured here, or to
-            // the thread pool when there is none. Reports can therefore arrive after later ones or
-            // after completion, and whichever is stored last wins.
+            // This is the library's Progress<T>, which runs the handler on the reporting thread, so
+            // a report is stored before Report returns, and one made before the action returns is
+            // stored before the continuation stores the final entry.
             var progress = new Progress<AsyncRequestProgress>();
             // The handler captures requestId, so each report overwrites only this request's entry.
             progress.ProgressChanged += (sender, request) => Add(requestId, request);

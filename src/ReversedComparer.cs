@@ -28,10 +28,10 @@ namespace PELDEBEX.Library.CommonLibrary
         /// <returns></returns>
         public int Compare(T x, T y)
         {
-            var retValue = _comparer.Compare(x, y);
-            // Negating the result reverses the order. An inner result of int.MinValue stays
-            // int.MinValue when negated, so that one value keeps its sign.
-            return -retValue;
+            // Swapping the arguments reverses the order. Negating the result would not for an
+            // inner result of int.MinValue, which keeps its sign when negated.
+            var retValue = _comparer.Compare(y, x);
+            return retValue;
         }
     }
 }

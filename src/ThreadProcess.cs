@@ -19,6 +19,8 @@ namespace PELDEBEX.Library.CommonLibrary
    Shell.StartInfo = psi;
    if (Shell.Start()) {
     process = Shell;
+   } else {
+    Shell.Dispose();
    }
    return process;
 
@@ -80,11 +82,15 @@ namespace PELDEBEX.Library.CommonLibrary
     process.StartInfo.Arguments = parameter;
    }
    shell.Start();
+   // Drain the redirected pipes, so a child that writes more than a pipe holds does not block.
+   shell.BeginOutputReadLine();
+   shell.BeginErrorReadLine();
    if (milliseconds <= 0) {
     shell.WaitForExit();
    } else {
     shell.WaitForExit(milliseconds);
    }
+   shell.Dispose();
 
   }
 

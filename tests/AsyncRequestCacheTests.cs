@@ -73,6 +73,19 @@ namespace PELDEBEX.Library.CommonLibrary.Tests
         }
 
         [Fact]
+        public void CancelAfterTheResultIsStored_KeepsDoneAndTheResult()
+        {
+            var cache = new AsyncRequestCache();
+            Guid id = cache.BeginRun<int>((progress, token) => 5);
+            WaitFor(cache, id, p => p.Status == AsyncRequestStatus.Done);
+
+            cache.Cancel(id);
+
+            Assert.Equal(AsyncRequestStatus.Done, cache.GetProgress(id).Status);
+            Assert.Equal(5, cache.EndRun<int>(id));
+        }
+
+        [Fact]
         public void ActionThatThrows_GivesError_AndNoResult()
         {
             var cache = new AsyncRequestCache();

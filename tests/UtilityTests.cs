@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using PELDEBEX.Library.CommonLibrary;
 using Xunit;
 
@@ -127,6 +128,10 @@ namespace PELDEBEX.Library.CommonLibrary.Tests
         {
             ThreadProcess.RunProcess(dir, "/bin/sh", "-c \"pwd > where.txt\"");
             Assert.Equal(new DirectoryInfo(dir).FullName, File.ReadAllText(Path.Combine(dir, "where.txt")).Trim());
+            // More output than a pipe holds: RunProcess must drain what it redirects, or the child blocks.
+            var run = new Thread(() => ThreadProcess.RunProcess(dir, "/bin/sh", "-c \"head -c 1000000 /dev/zero; head -c 1000000 /dev/zero >&2\"")) { IsBackground = true };
+            run.Start();
+            Assert.True(run.Join(TimeSpan.FromSeconds(10)));
 
             string script = WriteFile("script.sh", "#!/bin/sh\necho started > \"$(dirname \"$0\")/started.txt\"\n");
             Process.Start("chmod", "+x " + script).WaitForExit();
