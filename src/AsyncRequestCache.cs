@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
 using log4net;
-using Task = System.Threading.Tasks.Task;
 using Thread = System.Threading.Thread;
 
 namespace PELDEBEX.Library.CommonLibrary

@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using PELDEBEX.Library.CommonLibrary;
 // 使用TimedLock替换System.Threading.Monitor，解锁加入超时时间。
 
 namespace PELDEBEX.Library.CommonLibrary

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.CompilerServices;
-using System.Security;
 
 namespace PELDEBEX.Library.CommonLibrary
 {

@@ -1,8 +1,5 @@
 using System;
 
-using DT = System.DateTime;
-using DTK = System.DateTimeKind;
-
 namespace PELDEBEX.Library.CommonLibrary
 {
     /// <summary>

@@ -1,14 +1,10 @@
 using System;
-using PELDEBEX.Library.CommonLibrary;
-using log4net;
 
 namespace PELDEBEX.Library.CommonLibrary
 {
     using System.IO;
 
     using log4net;
-
-    using PELDEBEX.Library.CommonLibrary;
 
     /// <summary>
     /// <see cref="IFileIO"/> Implementation

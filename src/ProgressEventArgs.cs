@@ -1,6 +1,4 @@
 using System;
-using log4net;
-using System.Windows.Forms;
 
 namespace PELDEBEX.Library.CommonLibrary
 {

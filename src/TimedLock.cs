@@ -1,8 +1,4 @@
 using System;
-using System.Threading;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
-using System.Net.Mail;
 using System.Runtime.CompilerServices;
 
 namespace PELDEBEX.Library.CommonLibrary

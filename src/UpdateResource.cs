@@ -1,8 +1,3 @@
-using System.Linq;
-using Microsoft.Win32;
-using System.Xml.Serialization;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Runtime.CompilerServices;
 
 namespace PELDEBEX.Library.CommonLibrary

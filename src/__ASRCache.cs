@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Concurrent;
 using System.Threading;
-using System.Runtime.CompilerServices;
 
 namespace PELDEBEX.Library.CommonLibrary
 {

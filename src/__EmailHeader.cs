@@ -1,5 +1,3 @@
-using System.Linq;
-
 namespace PELDEBEX.Library.CommonLibrary
 {
     public enum EmailHeaderType
