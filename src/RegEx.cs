@@ -14,10 +14,10 @@ namespace PELDEBEX.Library.CommonLibrary
         private const string QuotedStringPattern = "\\x22[^\\x22]*\\x22";
         private const string GuidPattern = "\\{?[a-fA-F\\d]{1,8}-(?:[a-fA-F\\d]{1,4}-){3}[a-fA-F\\d]{1,12}\\}?";
         private const string IPAddressPattern = "\\b\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}\\.\\d{1,3}\\b";
-        private static readonly object emailRegex;
-        private static readonly object quotedStringRegex;
-        private static readonly object guidRegex;
-        private static readonly object ipAddressRegex;
+        private static readonly Regex emailRegex;
+        private static readonly Regex quotedStringRegex;
+        private static readonly Regex guidRegex;
+        private static readonly Regex ipAddressRegex;
 
         static RegEx()
         {
@@ -37,8 +37,8 @@ namespace PELDEBEX.Library.CommonLibrary
             var workerObject = new Regex(f.p("ZAB4ADIAagB9FHEA0IHWqgkUWeOBjC4jCTkAEeiLtK4T6IaU6Iao6IaW6IaV6IaZ6IaY1aZYnVPkkbbri5rkqpDnpL7qnZfsua8BIzTHg+C1iOGLqQIM5I2I5YGl5oeIAcmP1puY4IS+AyzlgKAD8Yme45ms4rOF4YKmBeGGvOGGreOniuazpQTTpdq64Le1BDI7cwfbl9G/6Z6pBePZidin1IXjmoHlr4ojHxnqgKbrr7gZxJdy6ZWK5ZWY5Yem5Z6B5Zeu5Zew5Zen5Zer5Z217b2w3yA5qo544Yyl37qy3KSg3K6v3KW34o2Y6ZGW4K++6Z2l55Ct4q2u4q2t5A0CCg=="));
             
             // Perform the match
-            Match m = (Match)MatchRegex(workerObject, address);
-            return (IsSuccess(m));
+            Match m = workerObject.Match(address);
+            return m.Success;
         }
 
         /// <summary>
@@ -50,57 +50,55 @@ namespace PELDEBEX.Library.CommonLibrary
         {
 
             ArrayList arr = new ArrayList();
-            var m = (Match)MatchRegex(emailRegex, str);
+            var m = emailRegex.Match(str);
 
-            while (IsSuccess(m))
+            while (m.Success)
             {
-                foreach (Group grp in (GroupCollection)GetGroups(m))
+                foreach (Group grp in m.Groups)
                 {
-                    foreach (Capture c in (CaptureCollection)GetCaptures(grp))
+                    foreach (Capture c in grp.Captures)
                     {
-                        string s = (string)TrimText(ToLowerText(SubstringOf(str, GetCaptureIndex(c), GetCaptureLength(c))));
+                        string s = str.Substring(c.Index, c.Length).ToLower().Trim();
 
-                        if (!ListContains(arr, s)) AddToList(arr, s);
+                        if (!arr.Contains(s)) arr.Add(s);
                     }
 
                 }
-                m = (Match)NextMatch(m);
+                m = m.NextMatch();
             }
 
-            string[] S = (string[])ListToArray(arr, GetTypeFromHandle(typeof(string).TypeHandle));
-
-            return S;
+            return (string[])arr.ToArray(typeof(string));
         }
 
         public static string findNames(string str)
         {
             ArrayList names = new ArrayList();
-            var m = (Match)MatchRegex(quotedStringRegex, str);
+            var m = quotedStringRegex.Match(str);
 
             string lastName;
-            while (IsSuccess(m))
+            while (m.Success)
             {
-                foreach (Group grp in (GroupCollection)GetGroups(m))
+                foreach (Group grp in m.Groups)
                 {
-                    foreach (Capture C in (CaptureCollection)GetCaptures(grp))
+                    foreach (Capture c in grp.Captures)
                     {
-                        lastName = (string)SubstringOf(str, GetCaptureIndex(C), GetCaptureLength(C));
+                        lastName = str.Substring(c.Index, c.Length);
 
-                        lastName = (string)TrimEndChars(TrimStartChars(lastName, new char[] { '\'', '\"', ' ', '\t' }), new char[] { '\'', '\"', ' ', '\t' });
+                        lastName = lastName.TrimStart(new char[] { '\'', '\"', ' ', '\t' }).TrimEnd(new char[] { '\'', '\"', ' ', '\t' });
 
                         //do we have this guy already?
-                        if (GetStringLength(lastName) != 0 && !ListContains(names, lastName))
+                        if (lastName.Length != 0 && !names.Contains(lastName))
                         {
-                            AddToList(names, lastName);
+                            names.Add(lastName);
                         }
                     }
                 }
 
-                m = (Match)NextMatch(m);
+                m = m.NextMatch();
             }
 
             //no quoted names found, hand back the original text
-            if (ListCount(names) == 0)
+            if (names.Count == 0)
             {
                 return str;
             }
@@ -108,11 +106,11 @@ namespace PELDEBEX.Library.CommonLibrary
             System.Text.StringBuilder output = new System.Text.StringBuilder();
             foreach (string n in names)
             {
-                if (GetBuilderLength(output) != 0)
+                if (output.Length != 0)
                 {
-                    AppendText(output, f.p("OwAgAA=="));
+                    output.Append(f.p("OwAgAA=="));
                 }
-                AppendText(output, n);
+                output.Append(n);
             }
 
             return output.ToString();
@@ -120,40 +118,40 @@ namespace PELDEBEX.Library.CommonLibrary
 
         public static string findIPAddress(string str)
         {
-            var m = (Match)MatchRegex(ipAddressRegex, str);
-            while (IsSuccess(m))
+            var m = ipAddressRegex.Match(str);
+            while (m.Success)
             {
-                foreach (Group grp in (GroupCollection)GetGroups(m))
+                foreach (Group grp in m.Groups)
                 {
-                    foreach (Capture c in (CaptureCollection)GetCaptures(grp))
+                    foreach (Capture c in grp.Captures)
                     {
-                        string str2 = (string)SubstringOf(str, GetCaptureIndex(c), GetCaptureLength(c));
-                        str2 = (string)TrimStartChars(str2, new char[] { '\'', '\"', ' ', '\t' });
-                        str2 = (string)TrimEndChars(str2, new char[] { '\'', '\"', ' ', '\t' });
-                        return str2;
+                        string ipAddress = str.Substring(c.Index, c.Length);
+                        ipAddress = ipAddress.TrimStart(new char[] { '\'', '\"', ' ', '\t' });
+                        ipAddress = ipAddress.TrimEnd(new char[] { '\'', '\"', ' ', '\t' });
+                        return ipAddress;
                     }
                 }
-                m = (Match)NextMatch(m);
+                m = m.NextMatch();
             }
             return null;
         }
 
         public static string findGuid(string str)
         {
-            var m = (Match)MatchRegex(guidRegex, str);
-            while (IsSuccess(m))
+            var m = guidRegex.Match(str);
+            while (m.Success)
             {
-                foreach (Group grp in (GroupCollection)GetGroups(m))
+                foreach (Group grp in m.Groups)
                 {
-                    foreach (Capture c in (CaptureCollection)GetCaptures(grp))
+                    foreach (Capture c in grp.Captures)
                     {
-                        string str2 = (string)SubstringOf(str, GetCaptureIndex(c), GetCaptureLength(c));
-                        str2 = (string)TrimStartChars(str2, new char[] { '\'', '\"', ' ', '\t' });
-                        str2 = (string)TrimEndChars(str2, new char[] { '\'', '\"', ' ', '\t' });
-                        return str2;
+                        string guid = str.Substring(c.Index, c.Length);
+                        guid = guid.TrimStart(new char[] { '\'', '\"', ' ', '\t' });
+                        guid = guid.TrimEnd(new char[] { '\'', '\"', ' ', '\t' });
+                        return guid;
                     }
                 }
-                m = (Match)NextMatch(m);
+                m = m.NextMatch();
             }
 
             return null;
@@ -163,126 +161,7 @@ namespace PELDEBEX.Library.CommonLibrary
         {
             string pattern = f.p("WwBhAC0AZgBBAC0ARgBcAGQAXQB7ADgAfQAtAFsAYQAtAGYAQQAtAEYAXABkAF0AewA0AH0ALQBbAGEALQBmAEEALQBGAFwAZABdAHsANAB9AC0AWwBhAC0AZgBBAC0ARgBcAGQAXQB7ADQAfQAtAFsAYQAtAGYAQQAtAEYAXABkAF0AewAxADIAfQA=");
             var r = new Regex(pattern);
-            return MatchRegex(r, subject).ToString();
+            return r.Match(subject).ToString();
         }
-
-        #region Helpers
-        internal static object MatchRegex(object b, object c)
-        {
-            return ((Regex)b).Match((string)c);
-        }
-        internal static bool IsSuccess(object b)
-        {
-            return ((Group)b).Success;
-        }
-        internal static bool AlwaysTrue()
-        {
-            return (true);
-        }
-        internal static bool AlwaysFalse()
-        {
-            return (false);
-        }
-        internal static object GetGroups(object b)
-        {
-            return ((Match)b).Groups;
-        }
-        internal static object GetGroupEnumerator(object b)
-        {
-            return ((GroupCollection)b).GetEnumerator();
-        }
-        internal static object GetCurrent(object b)
-        {
-            return ((IEnumerator)b).Current;
-        }
-        internal static object GetCaptures(object b)
-        {
-            return ((Group)b).Captures;
-        }
-        internal static object GetCaptureEnumerator(object b)
-        {
-            return ((CaptureCollection)b).GetEnumerator();
-        }
-        internal static int GetCaptureIndex(object b)
-        {
-            return ((Capture)b).Index;
-        }
-        internal static int GetCaptureLength(object b)
-        {
-            return ((Capture)b).Length;
-        }
-        internal static object SubstringOf(object b, int c, int d)
-        {
-            return ((string)b).Substring(c, d);
-        }
-        internal static object ToLowerText(object b)
-        {
-            return ((string)b).ToLower();
-        }
-        internal static object TrimText(object b)
-        {
-            return ((string)b).Trim();
-        }
-        internal static bool ListContains(object b, object c)
-        {
-            return ((ArrayList)b).Contains(c);
-        }
-        internal static int AddToList(object b, object c)
-        {
-            return ((ArrayList)b).Add(c);
-        }
-        internal static bool MoveNext(object b)
-        {
-            return ((IEnumerator)b).MoveNext();
-        }
-        internal static void DisposeObject(object b)
-        {
-            ((IDisposable)b).Dispose();
-        }
-        internal static object NextMatch(object b)
-        {
-            return ((Match)b).NextMatch();
-        }
-
-
-        internal static Type GetTypeFromHandle(RuntimeTypeHandle b)
-        {
-            return Type.GetTypeFromHandle(b);
-        }
-
-        internal static object ListToArray(object b, Type c)
-        {
-            return ((ArrayList)b).ToArray(c);
-        }
-
-        internal static object TrimStartChars(object b, char[] c)
-        {
-            return ((string)b).TrimStart(c);
-        }
-        internal static object TrimEndChars(object b, char[] c)
-        {
-            return ((string)b).TrimEnd(c);
-        }
-        internal static int GetStringLength(object b)
-        {
-            return ((string)b).Length;
-        }
-        internal static int ListCount(object b)
-        {
-            return ((ArrayList)b).Count;
-        }
-        internal static object GetListEnumerator(object b)
-        {
-            return ((ArrayList)b).GetEnumerator();
-        }
-        internal static int GetBuilderLength(object b)
-        {
-            return ((System.Text.StringBuilder)b).Length;
-        }
-        internal static object AppendText(object b, object c)
-        {
-            return ((System.Text.StringBuilder)b).Append((string)c);
-        }
-        #endregion
     }
 }
