@@ -45,18 +45,7 @@ namespace PELDEBEX.Library.CommonLibrary
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Write(string str)
         {
-            bool hasValue;
-
-            if (str == null)
-            {
-                hasValue = false;
-            }
-            else
-            {
-                hasValue = true;
-            }
-
-            if (hasValue)
+            if (str != null)
             {
                 Write(TYPE_STRING);
                 base.Write(str);
@@ -71,18 +60,8 @@ namespace PELDEBEX.Library.CommonLibrary
         public override void Write(byte[] b)
         {
             int length;
-            bool hasValue;
 
-            if (b == null)
-            {
-                hasValue = false;
-            }
-            else
-            {
-                hasValue = true;
-            }
-
-            if (hasValue)
+            if (b != null)
             {
                 length = b.Length;
 
@@ -106,18 +85,8 @@ namespace PELDEBEX.Library.CommonLibrary
         public override void Write(char[] c)
         {
             int length;
-            bool hasValue;
 
-            if (c == null)
-            {
-                hasValue = false;
-            }
-            else
-            {
-                hasValue = true;
-            }
-
-            if (hasValue)
+            if (c != null)
             {
                 length = c.Length;
 
