@@ -116,15 +116,12 @@ namespace PELDEBEX.Library.CommonLibrary
         /// <returns> when it is greater than obj, return 1, when it is less than obj, return -1, else return 0  </returns>
         public int CompareTo(Object obj)
         {
-            int res;
             // Throws InvalidCastException if obj is not a BufferObj; a null obj throws on the
             // Length read.
             BufferObj objBuffer = (BufferObj)obj;
-            int compareLength = objBuffer.Length;
             // Orders by buffer size only, so two buffers of equal length compare as 0 whatever
             // their contents or owner.
-            res = this.Length.CompareTo(compareLength);
-            return res;
+            return this.Length.CompareTo(objBuffer.Length);
         }
         #endregion
     }

@@ -18,9 +18,6 @@ namespace PELDEBEX.Library.CommonLibrary
         /// <returns>True if both lists are null or hold the same elements</returns>
         public static bool CompareList(IList list1, IList list2)
         {
-            object item;
-            bool result;
-
             if (list1 == null && list2 == null)
             {
                 return true;
@@ -44,10 +41,7 @@ namespace PELDEBEX.Library.CommonLibrary
 
             foreach (object value in list1)
             {
-                item = value;
-                result = list2.Contains(item);
-
-                if (!result)
+                if (!list2.Contains(value))
                 {
                     return false;
                 }
@@ -55,10 +49,7 @@ namespace PELDEBEX.Library.CommonLibrary
             
             foreach (object value in list2)
             {
-                item = value;
-                result = list1.Contains(item);
-
-                if (!result)
+                if (!list1.Contains(value))
                 {
                     return false;
                 }

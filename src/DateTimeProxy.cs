@@ -15,8 +15,8 @@ namespace PELDEBEX.Library.CommonLibrary
             {
                 // Read UtcNow once so that all fields come from the same instant. Rebuilding from
                 // components drops milliseconds, e.g. 10:15:42.873 becomes 10:15:42.000.
-                DateTime enSt = DateTime.UtcNow;
-                return new DateTime(enSt.Year, enSt.Month, enSt.Day, enSt.Hour, enSt.Minute,enSt.Second, DateTimeKind.Utc);
+                DateTime utcNow = DateTime.UtcNow;
+                return new DateTime(utcNow.Year, utcNow.Month, utcNow.Day, utcNow.Hour, utcNow.Minute,utcNow.Second, DateTimeKind.Utc);
             }
         }
 

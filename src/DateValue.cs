@@ -162,7 +162,7 @@ namespace PELDEBEX.Library.CommonLibrary
             string returnString = "";
             if (Type!=DateRangType.CustomDate)
 	        {
-                returnString = Format.getDescription(Type); ;
+                returnString = Format.getDescription(Type);
 	        }
             else
             {

@@ -19,8 +19,7 @@ namespace PELDEBEX.Library.CommonLibrary
         {
             // Deleting a path that does not exist is a no-op instead of an error. Directory.Delete
             // without the recursive flag still throws if the folder is not empty.
-            bool exist = Exists(path);
-            if(exist)
+            if(Exists(path))
             {
                 System.IO.Directory.Delete(path);
             }

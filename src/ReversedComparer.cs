@@ -30,8 +30,7 @@ namespace PELDEBEX.Library.CommonLibrary
         {
             // Swapping the arguments reverses the order. Negating the result would not for an
             // inner result of int.MinValue, which keeps its sign when negated.
-            var retValue = _comparer.Compare(y, x);
-            return retValue;
+            return _comparer.Compare(y, x);
         }
     }
 }

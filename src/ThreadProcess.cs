@@ -27,10 +27,7 @@ namespace PELDEBEX.Library.CommonLibrary
   [MethodImpl(MethodImplOptions.NoInlining)]
   public static void killProcess(System.Diagnostics.Process[] processes)
   {
-   System.Diagnostics.Process process;
-
-   foreach (System.Diagnostics.Process tempLoopVar_process in processes) {
-    process = tempLoopVar_process;
+   foreach (System.Diagnostics.Process process in processes) {
     try {
      if (!process.HasExited) {
       if (process.MainWindowHandle == IntPtr.Zero) {
@@ -65,30 +62,26 @@ namespace PELDEBEX.Library.CommonLibrary
   [MethodImpl(MethodImplOptions.NoInlining)]
   public static void RunProcess(string path, string filename, string parameter, int milliseconds)
   {
-   System.Diagnostics.Process shell = null;
-   System.Diagnostics.Process process = null;
-
-   process = new System.Diagnostics.Process();
+   System.Diagnostics.Process process = new System.Diagnostics.Process();
    process.StartInfo.FileName = filename;
    process.StartInfo.WorkingDirectory = path;
    process.StartInfo.UseShellExecute = false;
    process.StartInfo.RedirectStandardOutput = true;
    process.StartInfo.RedirectStandardError = true;
    process.StartInfo.CreateNoWindow = true;
-   shell = process;
    if (!string.IsNullOrEmpty(parameter)) {
     process.StartInfo.Arguments = parameter;
    }
-   shell.Start();
+   process.Start();
    // Drain the redirected pipes, so a child that writes more than a pipe holds does not block.
-   shell.BeginOutputReadLine();
-   shell.BeginErrorReadLine();
+   process.BeginOutputReadLine();
+   process.BeginErrorReadLine();
    if (milliseconds <= 0) {
-    shell.WaitForExit();
+    process.WaitForExit();
    } else {
-    shell.WaitForExit(milliseconds);
+    process.WaitForExit(milliseconds);
    }
-   shell.Dispose();
+   process.Dispose();
 
   }
 

@@ -35,18 +35,13 @@ namespace PELDEBEX.Library.CommonLibrary
   [MethodImpl(MethodImplOptions.NoInlining)]
   public static TimedLock Lock(object o, System.TimeSpan timeout)
   {
-   TimedLock tl = default(TimedLock);
-   bool lockTaken = false;
+   bool lockTaken = System.Threading.Monitor.TryEnter(o, timeout);
 
-   lockTaken = System.Threading.Monitor.TryEnter(o, timeout);
-
-   tl = new TimedLock(o);
-
-   if (!(lockTaken)) {
+   if (!lockTaken) {
     throw new LockTimeoutException("");
    }
 
-   return tl;
+   return new TimedLock(o);
   }
 
   readonly object _target;

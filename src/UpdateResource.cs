@@ -4,11 +4,11 @@ namespace PELDEBEX.Library.CommonLibrary
 {
  public class UpdateResource
  {
-  readonly object _Target;
+  readonly string _shortcutPath;
   [MethodImpl(MethodImplOptions.NoInlining)]
   public UpdateResource(string shortcutPath)
   {
-   _Target = shortcutPath;
+   _shortcutPath = shortcutPath;
   }
   /// <summary>
   /// Update the icon for the shortcut (from resource)
@@ -16,9 +16,7 @@ namespace PELDEBEX.Library.CommonLibrary
   [MethodImpl(MethodImplOptions.NoInlining)]
   public void setIcon(string iconPath)
   {
-   ShellShortcut link = default(ShellShortcut);
-
-   link = new ShellShortcut((string)(_Target));
+   ShellShortcut link = new ShellShortcut(_shortcutPath);
    link.IconPath = iconPath;
    link.Save();
   }
