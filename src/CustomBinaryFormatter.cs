@@ -76,7 +76,7 @@ namespace PELDEBEX.Library.CommonLibrary
                 if ((Index >= 0) &&
                     (Index * 4 <= indexStream.Length - 4))
                 {
-                    long index = indexStream.Position;
+                    long position = indexStream.Position;
 
                     indexStream.Position = Index * 4;
 
@@ -87,7 +87,7 @@ namespace PELDEBEX.Library.CommonLibrary
                         serializationStream.Seek(offset.i32, SeekOrigin.Begin);
                     }
 
-                    indexStream.Position = index;
+                    indexStream.Position = position;
                 }
             }
         }
@@ -100,15 +100,15 @@ namespace PELDEBEX.Library.CommonLibrary
                 throw new SerializationException(f.p(""));
             }
 
-            IntToBytes iTB = new IntToBytes(intBuffer[0], intBuffer[1], intBuffer[2], intBuffer[3]);
+            IntToBytes length = new IntToBytes(intBuffer[0], intBuffer[1], intBuffer[2], intBuffer[3]);
 
-            if (serializationStream.Read(dataBuffer, 0, iTB.i32) != iTB.i32)
+            if (serializationStream.Read(dataBuffer, 0, length.i32) != length.i32)
             {
-                throw new SerializationException("Could not read " + iTB + " bytes from the stream.");
+                throw new SerializationException("Could not read " + length + " bytes from the stream.");
             }
 
             readBuffer.Seek(0, SeekOrigin.Begin);
-            readBuffer.Write(dataBuffer, 0, iTB.i32);
+            readBuffer.Write(dataBuffer, 0, length.i32);
             readBuffer.Seek(0, SeekOrigin.Begin);
 
             // Reads serialize id of the object.
@@ -126,7 +126,7 @@ namespace PELDEBEX.Library.CommonLibrary
 
             result.SetDataFrom(reader);
 
-            if (readBuffer.Position != iTB.i32)
+            if (readBuffer.Position != length.i32)
             {
                 throw new SerializationException(string.Concat(f.p(""), type, f.p("IABkAGkAZAAgAG4AbwB0ACAAcgBlAGEAZAAgAGkAdABzACAAZQBuAHQAaQByAGUAIABiAHUAZgBmAGUAcgAgAGQAdQByAGkAbgBnACAAZABlAHMAZQByAGkAYQBsAGkAegBhAHQAaQBvAG4ALgAgAFQAaABpAHMAIABpAHMAIABtAG8AcwB0ACAAbABpAGsAZQBsAHkAIABhAG4AIABpAG4AYgBhAGwAYQBuAGMAZQAgAGIAZQB0AHcAZQBlAG4AIAB0AGgAZQAgAHcAcgBpAHQAZQBzACAAYQBuAGQAIAB0AGgAZQAgAHIAZQBhAGQAcwAgAG8AZgAgAHQAaABlACAAbwBiAGoAZQBjAHQALgA=")));
             }
@@ -137,10 +137,10 @@ namespace PELDEBEX.Library.CommonLibrary
         public void Serialize(Stream serializationStream, object graph)
         {
             // For stores the type id of serializable object.
-            int TypeId;
+            int typeId;
 
             // Verifies if the type could be serializable
-            if (!typeIds.TryGetValue(graph.GetType(), out TypeId))
+            if (!typeIds.TryGetValue(graph.GetType(), out typeId))
             {
                 throw new SerializationException(graph.GetType() + " has been not registered with the serializer.");
             }
@@ -151,7 +151,7 @@ namespace PELDEBEX.Library.CommonLibrary
             writeBuffer.Seek(0, SeekOrigin.Begin);
 
             // Stores the serialization id of current instance on the buffer.
-            writer.Write(TypeId);
+            writer.Write(typeId);
 
             serializable.WriteDataTo(writer);
 
@@ -180,12 +180,12 @@ namespace PELDEBEX.Library.CommonLibrary
             }
 
             // Writes length of the object buffer.
-            IntToBytes iTB = new IntToBytes((int)writeBuffer.Position);
+            IntToBytes length = new IntToBytes((int)writeBuffer.Position);
 
-            serializationStream.WriteByte(iTB.b0);
-            serializationStream.WriteByte(iTB.b1);
-            serializationStream.WriteByte(iTB.b2);
-            serializationStream.WriteByte(iTB.b3);
+            serializationStream.WriteByte(length.b0);
+            serializationStream.WriteByte(length.b1);
+            serializationStream.WriteByte(length.b2);
+            serializationStream.WriteByte(length.b3);
 
             // Write current object buffer to file.
             serializationStream.Write(writeBuffer.GetBuffer(), 0, (int)writeBuffer.Position);

@@ -49,7 +49,7 @@ namespace PELDEBEX.Library.CommonLibrary
         {
             // The same settings as the string methods, so files and strings are read and written
             // alike.
-            var serialize = new JsonSerializer
+            var serializer = new JsonSerializer
             {
                 ContractResolver = new CamelCasePropertyNamesContractResolver(),
                 DateTimeZoneHandling = DateTimeZoneHandling.Utc
@@ -58,7 +58,7 @@ namespace PELDEBEX.Library.CommonLibrary
             // Disposing the reader closes the file even when deserialization throws.
             using (var file = File.OpenText(jsonFile))
             {
-                return serialize.Deserialize<T>(new JsonTextReader(file));
+                return serializer.Deserialize<T>(new JsonTextReader(file));
             }
         }
 
@@ -89,7 +89,7 @@ namespace PELDEBEX.Library.CommonLibrary
         /// <param name="jsonFile">The json file.</param>
         public static void ToJsonFile<T>(T obj, string jsonFile)
         {
-            var serialize = new JsonSerializer
+            var serializer = new JsonSerializer
             {
                 ContractResolver = new CamelCasePropertyNamesContractResolver(), 
                 DateTimeZoneHandling = DateTimeZoneHandling.Utc
@@ -100,7 +100,7 @@ namespace PELDEBEX.Library.CommonLibrary
             {
                 // Disposing the file writer flushes the buffered output; the JsonTextWriter itself
                 // is never flushed or closed.
-                serialize.Serialize(new JsonTextWriter(file), obj);
+                serializer.Serialize(new JsonTextWriter(file), obj);
             }
         }
     }
